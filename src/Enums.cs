@@ -26,6 +26,11 @@ namespace DORRENO.CALTANOR.AlroTia
             Family = 722,
 
             /// <summary>
+            ///     Indicates a block of code. Not offered as a filter.
+            /// </summary>
+            Code_Block = 723,
+
+            /// <summary>
             ///     Indicates a model (*.rvt).
             /// </summary>
             Rvt = 728,
