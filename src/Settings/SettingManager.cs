@@ -9,6 +9,11 @@ namespace DORRENO.CALTANOR.AlroTia.Settings
     {
         public List<string> LocalProviderPaths { get; set; }
 
+        /// <summary>
+        /// The address of the update log, from the UpdateLogUrl entry; null when it is not set.
+        /// </summary>
+        public string UpdateLogUrl { get; set; }
+
 
         public SettingManager()
         {
@@ -23,6 +28,7 @@ namespace DORRENO.CALTANOR.AlroTia.Settings
             // several can be listed. A missing ini file leaves the list empty.
             foreach (Setting setting in settings.Where(x => x.Parameter.StartsWith("LocalConfig")))
                 LocalProviderPaths.Add(setting.Value);
+            UpdateLogUrl = settings.FirstOrDefault(x => x.Parameter == "UpdateLogUrl")?.Value;
 
         }
     }

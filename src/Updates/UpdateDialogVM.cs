@@ -89,7 +89,8 @@ namespace DORRENO.CALTANOR.AlroTia.Updates
                 // webclient: download update xml
                 var document = new XmlDocument { XmlResolver = null };
                 string updateFileName = "toolbox_updatelog.xml";
-                string updateFileURL = "https://www.toolbox-releases.example/appres/toolbox/" + updateFileName;
+                // Toolbox.ini's UpdateLogUrl, when set, replaces the vendor's address.
+                string updateFileURL = Utility.SettingManager.UpdateLogUrl ?? "https://www.toolbox-releases.example/appres/toolbox/" + updateFileName;
                 
                 using (var client = new WebClient()) document.LoadXml(client.DownloadString(updateFileURL));
 
