@@ -22,6 +22,26 @@ namespace DORRENO.CALTANOR.AlroTia.UI
 
         private string defaultPage;
 
+        /// <summary>
+        /// Opens the portal page at url, with getData merged into its query, falling back to the
+        /// local defaultPage when the page cannot be reached.
+        /// </summary>
+        public Dlg_Portal(string url, Dictionary<string, string> getData, string defaultPage, double MinWidth, double MinHeight)
+        {
+            InitializeComponent();
+            this.getData = getData;
+            this.defaultPage = defaultPage;
+            this.MinWidth = MinWidth;
+            this.MinHeight = MinHeight;
+
+            wb_Main = new WebBrowser2();
+            browserHost.Child = wb_Main;
+            wb_Main.NavigateError += wb_Main_NavigateError;
+            wb_Main.BeforeNavigate2 += ie_BeforeNavigate2;
+            ContentRendered += Dlg_Portal_ContentRendered;
+            wb_Main.Navigate(ValidateUrlArguments(new Uri(url)));
+        }
+
         #region Local
         private void Dlg_Portal_ContentRendered(object sender, EventArgs e)
         {
