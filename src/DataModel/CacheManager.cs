@@ -19,13 +19,9 @@ namespace DORRENO.CALTANOR.AlroTia.DataModel
         /// <returns>The cached version, or null.</returns>
         public static Version GetCachedVersion(ContentPiece content)
         {
-            if (!Utility.CacheableTypes.Contains(content.ContentType) || File.Exists(content.Url))
-            {
-                return null;
-            }
-
+            // GetLocalCacheLocation hands back the Url itself for content that is used in place.
             var cachePath = content.GetLocalCacheLocation();
-            if (!File.Exists(cachePath) || !File.Exists(GetVersionPath(cachePath)))
+            if (cachePath == content.Url || !File.Exists(cachePath) || !File.Exists(GetVersionPath(cachePath)))
             {
                 return null;
             }
