@@ -21,12 +21,13 @@ namespace DORRENO.CALTANOR.AlroTia.DataModel
         {
             // GetLocalCacheLocation hands back the Url itself for content that is used in place.
             var cachePath = content.GetLocalCacheLocation();
-            if (cachePath == content.Url || !File.Exists(cachePath) || !File.Exists(GetVersionPath(cachePath)))
+            var versionPath = GetVersionPath(cachePath);
+            if (cachePath == content.Url || !File.Exists(cachePath) || !File.Exists(versionPath))
             {
                 return null;
             }
 
-            return Version.TryParse(File.ReadAllText(GetVersionPath(cachePath)), out var version) ? version : null;
+            return Version.TryParse(File.ReadAllText(versionPath), out var version) ? version : null;
         }
 
         /// <summary>
