@@ -24,7 +24,7 @@ namespace DORRENO.CALTANOR.AlroTia
 
             // The brace form is assumed to be entries like a:b:"value". The third colon-separated
             // part of each quoted entry is kept with its quotes stripped.
-            if (currentValue.Contains("{") && currentValue.Contains(","))
+            if (currentValue.Contains("{"))
             {
                 return currentValue.Split('{', '}')[1].Split(';')
                     .Where(x => x.Contains("\""))
