@@ -133,7 +133,7 @@ namespace DORRENO.CALTANOR.AlroTia.UI
         /// </summary>
         private string ValidateUrlArguments(Uri url)
         {
-            // Strips the query so it can be rebuilt with the getData values merged in.
+            // Strips the query for the blank-page and file cases below.
             var baseUrl = String.IsNullOrEmpty(url.Query)
                 ? url.AbsoluteUri
                 : url.AbsoluteUri.Replace(url.Query, String.Empty);
@@ -152,8 +152,9 @@ namespace DORRENO.CALTANOR.AlroTia.UI
                 queryDict[pSet.Key] = pSet.Value;
 
             // The parsed query collection's ToString emits url-encoded key=value pairs joined by
-            // '&'. An empty collection leaves a trailing "?".
-            return baseUrl + "?" + queryDict;
+            // '&'. An empty collection leaves a trailing "?". The query goes before the fragment,
+            // which is kept last.
+            return url.GetLeftPart(UriPartial.Path) + "?" + queryDict + url.Fragment;
         }
 
         private void btn_Close_Click(object sender, RoutedEventArgs e)
