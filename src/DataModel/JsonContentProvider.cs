@@ -85,8 +85,9 @@ namespace DORRENO.CALTANOR.AlroTia.DataModel
 
             var jsonContent = JsonConvert.SerializeObject(content, Formatting.Indented);
             // Creating the parent folder first lets the first save to a new location succeed,
-            // because WriteAllText does not create folders.
-            var parentDirectory = Path.GetDirectoryName(JsonFilePath);
+            // because WriteAllText does not create folders. The full path gives a bare file name
+            // its working folder.
+            var parentDirectory = Path.GetDirectoryName(Path.GetFullPath(JsonFilePath));
 
             if (!Directory.Exists(parentDirectory))
             {
