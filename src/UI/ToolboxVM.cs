@@ -187,10 +187,11 @@ namespace DORRENO.CALTANOR.AlroTia.UI
         public void ReloadAllContent(object commandParameter)
         {
             // The list is cleared before refetching, otherwise every provider's items would be
-            // duplicated.
+            // duplicated. A provider still loading is not fetched again: its items arrive after
+            // the clear.
             Content.Clear();
             SelectedContent = null;
-            _contentProviders.ForEach(GetContentAsync);
+            _contentProviders.Where(p => !LoadingProviders.Contains(p)).ToList().ForEach(GetContentAsync);
         }
         private void SendStartContent(object commandParameter)
         {
