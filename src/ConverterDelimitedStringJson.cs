@@ -22,13 +22,13 @@ namespace DORRENO.CALTANOR.AlroTia
             if (reader.Value == null) return null;
             var currentValue = (string)reader.Value;
 
-            // The brace form is assumed to be entries like a:b:"value". The third colon-separated
-            // part of each quoted entry is kept with its quotes stripped.
+            // The brace form is assumed to be entries like a:b:"value". Everything after the second
+            // colon of each quoted entry is kept with its quotes stripped.
             if (currentValue.Contains("{"))
             {
                 return currentValue.Split('{', '}')[1].Split(';')
                     .Where(x => x.Contains("\""))
-                    .Select(x => x.Split(':')[2].Trim('"'));
+                    .Select(x => x.Split(new[] { ':' }, 3)[2].Trim('"'));
             }
 
             // Empty items from doubled or trailing commas are dropped, and items are trimmed.

@@ -22,8 +22,8 @@ namespace DORRENO.CALTANOR.AlroTia.Tests
             Assert.Equal(new[] { "a", "b" }, JsonConvert.DeserializeObject<ContentPiece>(@"{ ""Keywords"": "" a,, b ,"" }").Keywords);
             Assert.Equal(new[] { "x,y", "z" },
                 JsonConvert.DeserializeObject<ContentPiece>(@"{ ""SupportingFiles"": ""a:2:{i:0;s:3:\""x,y\"";i:1;s:1:\""z\"";}"" }").SupportingFiles);
-            Assert.Equal(new[] { "Revit" },
-                JsonConvert.DeserializeObject<ContentPiece>(@"{ ""SupportingFiles"": ""a:1:{i:0;s:5:\""Revit\"";}"" }").SupportingFiles);
+            Assert.Equal(new[] { "http://host/a.dll" },
+                JsonConvert.DeserializeObject<ContentPiece>(@"{ ""SupportingFiles"": ""a:1:{i:0;s:17:\""http://host/a.dll\"";}"" }").SupportingFiles);
         }
 
         [Fact]
