@@ -352,8 +352,8 @@ namespace DORRENO.CALTANOR.AlroTia.UI
 
             // First wins, this content will be displayed
             return (String.IsNullOrWhiteSpace(SearchTerm) ||
-                content.Name.ToLower().Contains(SearchTerm.ToLower()) ||
-                content.LongDescription.ToLower().Contains(SearchTerm.ToLower()) ||
+                (content.Name != null && content.Name.ToLower().Contains(SearchTerm.ToLower())) ||
+                (content.LongDescription != null && content.LongDescription.ToLower().Contains(SearchTerm.ToLower())) ||
                 (content.Keywords != null && content.Keywords.Any(x => x.ToLower().Contains(SearchTerm.ToLower()))));
         }
         
