@@ -33,7 +33,7 @@ namespace DORRENO.CALTANOR.AlroTia
 
             // Empty items from doubled or trailing commas are dropped, and items are trimmed.
             // Reading is lazy, so items are split only when enumerated.
-            return ((string)reader.Value)?.Split(',').Where(x => !string.IsNullOrEmpty(x)).Select(x => x.Trim());
+            return currentValue.Split(',').Where(x => !string.IsNullOrEmpty(x)).Select(x => x.Trim());
         }
 
         public override bool CanConvert(Type objectType)

@@ -73,7 +73,7 @@ namespace DORRENO.CALTANOR.AlroTia
 
             // Owning the window by the host's main window keeps it above the host and minimizes
             // with it. The helper only needs to set Owner.
-            var helper = new WindowInteropHelper(_window) { Owner = Process.GetCurrentProcess().MainWindowHandle };
+            new WindowInteropHelper(_window) { Owner = Process.GetCurrentProcess().MainWindowHandle };
             // Clearing the field on close lets the next ShowToolbox create a new window.
             _window.Closed += (sender, e) => _window = null;
             _window.Show();

@@ -116,7 +116,7 @@ namespace DORRENO.CALTANOR.AlroTia.UI
             _contentView = new CollectionViewSource { Source = Content };
             _contentView.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
             // Non-ContentPiece items are always rejected by the filter.
-            _contentView.Filter += (sender, args) => args.Accepted = args.Item is ContentPiece && PassesFilter((ContentPiece)args.Item);
+            _contentView.Filter += (sender, args) => args.Accepted = args.Item is ContentPiece content && PassesFilter(content);
 
 
             // Filter Commands
