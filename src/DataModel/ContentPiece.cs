@@ -255,16 +255,16 @@ namespace DORRENO.CALTANOR.AlroTia.DataModel
                 throw new Exception("Url returned a null file name, could not get local cache location");
             // Each piece gets its own folder named by Id under the cache root, for example
             // DllCache\42\Tool.dll, so pieces sharing a file name do not collide.
-            var cacheRoot = Path.Combine(Utility.DllCache, Id.ToString(), fileName);
+            var cachePath = Path.Combine(Utility.DllCache, Id.ToString(), fileName);
 
             // The download runs only on request; otherwise the path is returned even when no file
             // exists yet there.
-            if (!File.Exists(cacheRoot) && downloadIfRequired)
+            if (!File.Exists(cachePath) && downloadIfRequired)
             {
                 CacheManager.DownloadToCache(this);
             }
 
-            return cacheRoot;
+            return cachePath;
         }
     }
 }

@@ -129,9 +129,9 @@ namespace DORRENO.CALTANOR.AlroTia.UI
             });
             CmdFilterIndustry = new RelayCommand(parameter =>
             {
-                if (!(parameter is Enums.Industries netIn)) return;
-                if (IndustryFilter.Contains(netIn)) IndustryFilter.Remove(netIn);
-                else IndustryFilter.Add(netIn);
+                if (!(parameter is Enums.Industries industry)) return;
+                if (IndustryFilter.Contains(industry)) IndustryFilter.Remove(industry);
+                else IndustryFilter.Add(industry);
             });
 
             // Content Commands
